@@ -1,6 +1,13 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using Microsoft.VisualC;
+using NativeInterop;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using SpaceClaim.Api.V4;
+using Teigha.DatabaseServices;
 
 namespace NativeInterop
 {
@@ -39,5 +46,46 @@ internal struct SharedRef
 		// The reference count sits 16 bytes before the address the handle stores, so the increment
 		// targets num - 16.
 		Module1.OdInterlockedIncrement(num - 16);
+	}
+}
+
+internal static unsafe class Module1
+{
+	public static void akq(NativeHandle* target, NativeHandle* source)
+	{
+		*target = *source;
+	}
+
+	public static void akr(NativeHandle* handle)
+	{
+		*handle = default(NativeHandle);
+	}
+
+	public static void OdInterlockedIncrement(int address)
+	{
+		System.Threading.Interlocked.Increment(ref *(int*)address);
+	}
+
+	public static void ajs()
+	{
+		Window window = Window.ActiveWindow;
+		if (window == null)
+		{
+			MessageBox.Show("Open a design to export it.", "Export");
+			return;
+		}
+		Database database = new Database();
+		foreach (DesignBody body in window.Document.Bodies)
+		{
+			database.Faces.AddRange(body.Facets);
+		}
+		database.SaveAs(Path.ChangeExtension(window.Document.Path, ".dwg"));
+	}
+
+	// CodeBase, as the test runner shadow-copies the assembly away from Help.txt.
+	public static void ajt()
+	{
+		string folder = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
+		MessageBox.Show(File.ReadAllText(Path.Combine(folder, "Help.txt")), "Help");
 	}
 }

@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Resources;
+using System.Windows.Forms;
+using Licensing;
+using Microsoft.VisualBasic;
 using NativeInterop;
 using SpaceClaim.Api.V4;
 using SpaceClaim.Api.V4.Extensibility;
@@ -82,10 +85,27 @@ namespace OBDEDEX.DWGExport
 			command.IsEnabled = true;
 		}
 
+		public void Register_Executing(object sender, EventArgs e)
+		{
+			string key = Interaction.InputBox("Registration key:", "Register").Trim();
+			// A blank answer or a cancelled box registers nothing.
+			if (key.Length == 0)
+			{
+				return;
+			}
+			MessageBox.Show(LicenseServer.Register(key) ? "Key accepted." : "Key refused.", "Register");
+		}
+
 		public void About_Updating(object sender, EventArgs e)
 		{
 			Command command = (Command)sender;
 			command.IsEnabled = true;
+		}
+
+		public void About_Executing(object sender, EventArgs e)
+		{
+			AssemblyName name = Assembly.GetExecutingAssembly().GetName();
+			MessageBox.Show(name.Name + " " + name.Version, "About");
 		}
 
 		private void InitializeExport()
