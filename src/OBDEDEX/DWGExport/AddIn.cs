@@ -5,7 +5,6 @@ using System.Resources;
 using System.Windows.Forms;
 using Licensing;
 using Microsoft.VisualBasic;
-using NativeInterop;
 using SpaceClaim.Api.V4;
 using SpaceClaim.Api.V4.Extensibility;
 
@@ -17,10 +16,6 @@ namespace OBDEDEX.DWGExport
 		/// Created lazily by the Resources property and shared by every command image lookup.
 		/// </summary>
 		private static ResourceManager resourceManager;
-
-		public AddIn()
-		{
-		}
 
 		/// <summary>
 		/// Returning true tells the host the add-in connected successfully; it has nothing to set
@@ -37,10 +32,9 @@ namespace OBDEDEX.DWGExport
 
 		public virtual string GetCustomUI()
 		{
-			StreamReader textStreamReader;
 			// The ribbon XML is an embedded resource, so a renamed resource makes the stream null
 			// and the reader constructor throws.
-			using (textStreamReader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("Ribbon.xml")))
+			using (StreamReader textStreamReader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("Ribbon.xml")))
 			{
 				return textStreamReader.ReadToEnd();
 			}
@@ -116,7 +110,7 @@ namespace OBDEDEX.DWGExport
 			// Journal is off, so these clicks are not recorded in the host journal.
 			command.Journal = false;
 			// A missing image resource yields null, so the command simply shows no icon.
-			command.Image = (System.Drawing.Image)(Resources.GetObject("Export"));
+			command.Image = (System.Drawing.Image)Resources.GetObject("Export");
 			command.Updating += Export_Updating;
 			command.Executing += Export_Executing;
 		}
@@ -127,7 +121,7 @@ namespace OBDEDEX.DWGExport
 			command.Text = "Help";
 			command.Hint = "Click to display the DWG Export for SpaceClaim help file";
 			command.Journal = false;
-			command.Image = (System.Drawing.Image)(Resources.GetObject("Help"));
+			command.Image = (System.Drawing.Image)Resources.GetObject("Help");
 			command.Updating += Help_Updating;
 			command.Executing += Help_Executing;
 		}
@@ -138,7 +132,7 @@ namespace OBDEDEX.DWGExport
 			command.Text = "Register";
 			command.Hint = "Click to register your copy of DWG Export for SpaceClaim";
 			command.Journal = false;
-			command.Image = (System.Drawing.Image)(Resources.GetObject("Register"));
+			command.Image = (System.Drawing.Image)Resources.GetObject("Register");
 			command.Updating += Register_Updating;
 			command.Executing += Register_Executing;
 		}
@@ -149,7 +143,7 @@ namespace OBDEDEX.DWGExport
 			command.Text = "About";
 			command.Hint = "Click to display the DWG Export for SpaceClaim about box";
 			command.Journal = false;
-			command.Image = (System.Drawing.Image)(Resources.GetObject("About"));
+			command.Image = (System.Drawing.Image)Resources.GetObject("About");
 			command.Updating += About_Updating;
 			command.Executing += About_Executing;
 		}
