@@ -20,13 +20,13 @@ namespace NativeInterop
 		[SpecialName]
 		public static unsafe void CopyFrom(NativeHandle* target, NativeHandle* source)
 		{
-			Module1.akq(target, source);
+			Module1.CopyHandle(target, source);
 		}
 
 		[SpecialName]
 		public static unsafe void Release(NativeHandle* handle)
 		{
-			Module1.akr(handle);
+			Module1.ReleaseHandle(handle);
 		}
 	}
 }
@@ -41,22 +41,22 @@ internal struct SharedRef
 	public static unsafe void CopyRef(SharedRef* target, SharedRef* source)
 	{
 		// The first four bytes hold the handle value, matching the struct's declared size of 4.
-		int num = *(int*)source;
-		*(int*)target = num;
+		int handle = *(int*)source;
+		*(int*)target = handle;
 		// The reference count sits 16 bytes before the address the handle stores, so the increment
-		// targets num - 16.
-		Module1.OdInterlockedIncrement(num - 16);
+		// targets handle - 16.
+		Module1.OdInterlockedIncrement(handle - 16);
 	}
 }
 
 internal static unsafe class Module1
 {
-	public static void akq(NativeHandle* target, NativeHandle* source)
+	public static void CopyHandle(NativeHandle* target, NativeHandle* source)
 	{
 		*target = *source;
 	}
 
-	public static void akr(NativeHandle* handle)
+	public static void ReleaseHandle(NativeHandle* handle)
 	{
 		*handle = default(NativeHandle);
 	}
@@ -66,7 +66,7 @@ internal static unsafe class Module1
 		System.Threading.Interlocked.Increment(ref *(int*)address);
 	}
 
-	public static void ajs()
+	public static void Export()
 	{
 		Window window = Window.ActiveWindow;
 		if (window == null)
@@ -83,7 +83,7 @@ internal static unsafe class Module1
 	}
 
 	// CodeBase, as the test runner shadow-copies the assembly away from Help.txt.
-	public static void ajt()
+	public static void ShowHelp()
 	{
 		string folder = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 		MessageBox.Show(File.ReadAllText(Path.Combine(folder, "Help.txt")), "Help");

@@ -59,7 +59,7 @@ namespace OBDEDEX.DWGExport
 
 		public void Export_Executing(object sender, EventArgs e)
 		{
-			Module1.ajs();
+			Module1.Export();
 		}
 
 		public void Help_Updating(object sender, EventArgs e)
@@ -70,7 +70,7 @@ namespace OBDEDEX.DWGExport
 
 		public void Help_Executing(object sender, EventArgs e)
 		{
-			Module1.ajt();
+			Module1.ShowHelp();
 		}
 
 		public void Register_Updating(object sender, EventArgs e)
